@@ -131,12 +131,12 @@ public class NagiharaiController : MonoBehaviour
                 tailHitBoxFollower.gameObject.SetActive(true);
 
             tailHitBoxFollower.Initialize(
-                orbitCenter: transform,
-                rotDir: direction,
-                startAngle: 0f,
-                speedRad: rotationSpeed * Mathf.Deg2Rad,
+                centerTransform: transform,
+                dir: direction,
+                initAngle: 0f,
+                rotSpeed: rotationSpeed * Mathf.Deg2Rad,
                 r: tailRadius,
-                isLeftAttack: isLeftAttack
+                isLeft: isLeftAttack
            );
         }
 
