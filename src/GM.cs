@@ -17,9 +17,8 @@ public class GM : MonoBehaviour
     {
         HPbar = GameObject.Find("HPbar").GetComponent<U2.Slider>();  
         HPbar.maxValue = HP;
-        // Matches the HP default. maxValue comes from HP, so changing HP alone leaves the bar
-        // starting at 10000.
-        HPbar.value = 10000;
+        // The bar starts full at HP.
+        HPbar.value = HP;
 
         Over.SetActive(false);   
     }

@@ -7,7 +7,7 @@ public class RotationWorld : MonoBehaviour
     [SerializeField,Tooltip("z軸の回転角度")]private float rotateZ;
 
     private void Update() {
-        // Same default local space as Rotation. No world space is passed.
-        gameObject.transform.Rotate(new Vector3(rotateX, rotateY, rotateZ) * Time.deltaTime);
+        // Unlike Rotation, turns about the world axes.
+        gameObject.transform.Rotate(new Vector3(rotateX, rotateY, rotateZ) * Time.deltaTime, Space.World);
     }
 }

@@ -60,8 +60,6 @@ public class StickMove : MonoBehaviour
     /// <param name="value">Joy-Conからの入力を有効にする場合はtrue、無効にする場合はfalse</param>
     public void SetCanMove(bool value)
     {
-        // canMove is read only in Start, so after Start this call changes animation speed but not
-        // stick input.
         canMove = value;
     
         // Joy-Conの入力を無効にした場合はAnimatorのアニメーション速度を0に設定、 有効にした場合は速度を1に設定
@@ -77,7 +75,7 @@ public class StickMove : MonoBehaviour
         if (m_joycons == null || m_joycons.Count <= 0) return;
 
         Vector2 stickInput = Vector2.zero;
-        if (m_joyconL != null)
+        if (m_joyconL != null && canMove)
         {
             stickInput = new Vector2(m_joyconL.GetStick()[0], m_joyconL.GetStick()[1]);
         }

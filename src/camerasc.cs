@@ -15,8 +15,8 @@ public class camerasc : MonoBehaviour
     void Update()
     {
         
-        // Follows the target's position directly, with no offset. The ease depends on frame time.
-        transform.position = Vector3.Lerp(transform.position,target.transform.position,Time.deltaTime*followSpeed );
+        // Eases toward the target less diff, as CameraFollow does. The ease depends on frame time.
+        transform.position = Vector3.Lerp(transform.position,target.transform.position-diff,Time.deltaTime*followSpeed );
         
     }
 }

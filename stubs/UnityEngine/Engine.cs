@@ -257,9 +257,6 @@ namespace UnityEngine
                 rb.transform.position += rb.velocity * dt;
             }
             var colliders = live.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed).ToList();
-            foreach (var body in colliders.Where(c => !c.isTrigger && c.GetComponent<Rigidbody>() is Rigidbody rb && !rb.isKinematic))
-                foreach (var wall in colliders.Where(c => !c.isTrigger && c.GetComponent<Rigidbody>() == null))
-                    PushOut(body, wall);
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
@@ -274,6 +271,9 @@ namespace UnityEngine
             foreach (var (a, b) in contacts.Where(p => !now.Contains(p)))
                 if ((a.isTrigger || b.isTrigger) && colliders.Contains(a) && colliders.Contains(b)) Contact(a, b, "OnTriggerExit", x => x);
             contacts = now;
+            foreach (var body in colliders.Where(c => !c.isTrigger && c.GetComponent<Rigidbody>() is Rigidbody rb && !rb.isKinematic))
+                foreach (var wall in colliders.Where(c => !c.isTrigger && c.GetComponent<Rigidbody>() == null))
+                    PushOut(body, wall);
             fixedSteps++;
             RunCoroutines(true);
         }
