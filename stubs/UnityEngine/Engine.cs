@@ -89,6 +89,7 @@ namespace UnityEngine
         internal static void HierarchyActiveChanged(GameObject g, bool nowActive)
         {
             if (!playing || building || !InScene(g)) return;
+            if (!nowActive) contacts.RemoveWhere(p => p.Item1.gameObject == g || p.Item2.gameObject == g);
             foreach (var mb in Behaviours(g))
             {
                 if (nowActive) Activate(mb);
