@@ -92,8 +92,9 @@ public class LR_JoyCross : MonoBehaviour
 
         float gaugePoint = gaugeController.GaugePoint;
 
-        // Only evaluated on a frame where both sides detect a swing.
-        if (isSwingLeft && isSwingRight && bothSwingInSync)
+        // Evaluated on a frame where either side swings while the other side's last swing is within
+        // syncTolerance.
+        if ((isSwingLeft || isSwingRight) && bothSwingInSync)
         {
             // ZL and ZR held together with a gauge of at least 100 gives the powered attack.
             // Neither held with at least 50 gives the basic attack. Holding only one trigger fires

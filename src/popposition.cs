@@ -48,6 +48,7 @@ public class popposition : MonoBehaviour
         {
             //右
             popX = playerpos.position.x-15;
+            popZ = playerpos.position.z;
             // If x-15 passes limitleft, it falls back to -z, then +z.
             if(popX < limitleft)
             {

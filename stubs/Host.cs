@@ -16,7 +16,11 @@ namespace UnityHost
         // Empties the scene and every global the engine keeps, as a fresh start of the player.
         public static void Reset()
         {
-            foreach (var g in Engine.objects.ToList()) g.destroyed = true;
+            foreach (var g in Engine.objects.ToList())
+            {
+                g.destroyed = true;
+                foreach (var c in g.components) c.destroyed = true;
+            }
             Engine.objects.Clear(); Engine.coroutines.Clear(); Engine.invokes.Clear(); Engine.destroys.Clear();
             Engine.contacts.Clear(); Engine.scenes.Clear(); Engine.errors.Clear();
             Engine.playing = Engine.building = false;

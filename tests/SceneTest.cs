@@ -1,5 +1,6 @@
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityHost;
 using Xunit;
 
@@ -44,5 +45,53 @@ public abstract class SceneTest
         Host.Keys(keys);
         Host.Step();
         Host.Keys();
+    }
+
+    protected static GaugeController Gauge(float points)
+    {
+        var g = Make("Gauge");
+        var gauge = g.AddComponent<GaugeController>();
+        gauge.gaugeSlider = g.AddComponent<Slider>();
+        gauge.gaugeSlider.maxValue = 500;
+        gauge.GaugePoint = points;
+        gauge.MaxPoint_SE = g.AddComponent<AudioSource>();
+        return gauge;
+    }
+
+    // The main camera and the player that the enemies look for by name.
+    protected static GameObject Stage()
+    {
+        Make("Main Camera", new Vector3(0, 5, -10), tag: "MainCamera").AddComponent<Camera>();
+        return Make("都音 瀬里髪");
+    }
+
+    // The death counter "zoen" with its "残数" text.
+    protected static zouen Counter(float target, float startenemy = 0, GameObject reinforcement = null)
+    {
+        Make("残数").AddComponent<Text>();
+        var z = Make("zoen").AddComponent<zouen>();
+        z.ClearText = Make("ClearText");
+        z.enemyprefab = reinforcement;
+        Set(z, "targetdeath", target);
+        Set(z, "startenemy", startenemy);
+        return z;
+    }
+
+    // An enemy as the battle scene holds it: HP bar, chaser and body; Stage and Counter must exist.
+    protected static EneHitPoint Enemy(Vector3 position, int hp = 30, string tag = "Enemy")
+    {
+        var g = Make("Enemy", position, tag: tag);
+        var rb = g.AddComponent<Rigidbody>();
+        rb.useGravity = false;
+        Box(g);
+        var bar = Make("Bar", Vector3.up, g);
+        var e = g.AddComponent<EneHitPoint>();
+        e.objHP = hp;
+        e.eneBar = bar.AddComponent<Slider>();
+        e.eneBar.maxValue = hp;
+        e.barCanvas = bar.AddComponent<Canvas>();
+        e.enemysisact = g;
+        Set(g.AddComponent<enemys>(), "rb", rb);
+        return e;
     }
 }
