@@ -30,9 +30,7 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => downFrame.TryGetValue(key, out var f) && f == Time.frameCount;
         public static bool GetKeyUp(KeyCode key) => upFrame.TryGetValue(key, out var f) && f == Time.frameCount;
-        public static bool GetKey(string name) => GetKey(Parse(name));
         public static bool GetKeyDown(string name) => GetKeyDown(Parse(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(Parse(name));
     }
 
     public enum ForceMode { Force, Impulse }
@@ -45,14 +43,13 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1f;
         public bool useGravity = true, isKinematic;
         internal Vector3 force;
 
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
-            if (mode == ForceMode.Impulse) velocity += f / mass; else force += f;
+            if (mode == ForceMode.Impulse) velocity += f; else force += f;
         }
     }
 
@@ -60,13 +57,13 @@ namespace UnityEngine
     public class Collider : Behaviour
     {
         public bool isTrigger;
-        public Vector3 center, size = Vector3.one;
+        public Vector3 size = Vector3.one;
         public Bounds bounds
         {
             get
             {
                 var s = Vector3.Scale(size, transform.lossyScale);
-                return new Bounds(transform.TransformPoint(center), new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
+                return new Bounds(transform.position, new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
             }
         }
     }
@@ -76,7 +73,6 @@ namespace UnityEngine
         public Collision(Collider other) { collider = other; }
         public Collider collider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public class AudioClip : Object
@@ -91,11 +87,11 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         bool playing;
-        float startedAt;
+        double startedAt;
 
-        public void Play() { playing = true; startedAt = Time.unscaledTime; }
+        public void Play() { playing = true; startedAt = Engine.realtime; }
         public void Stop() => playing = false;
-        public bool isPlaying => playing && (loop || clip == null || Time.unscaledTime - startedAt < clip.length);
+        public bool isPlaying => playing && (loop || clip == null || Engine.realtime - startedAt < clip.length);
     }
 
     public class AudioListener : Behaviour
@@ -114,22 +110,14 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Color color = Color.white;
+        public Color color = new Color(1, 1, 1, 1);
         public int renderQueue = 2000;
-        readonly Dictionary<string, float> values = new Dictionary<string, float>();
-        readonly HashSet<string> keywords = new HashSet<string>();
 
-        public Material() { }
-        public Material(Material source)
-        {
-            color = source.color; renderQueue = source.renderQueue; name = source.name;
-            values = new Dictionary<string, float>(source.values);
-            keywords = new HashSet<string>(source.keywords);
-        }
-        public void SetFloat(string name, float value) => values[name] = value;
-        public void SetInt(string name, int value) => values[name] = value;
-        public void EnableKeyword(string keyword) => keywords.Add(keyword);
-        public void DisableKeyword(string keyword) => keywords.Remove(keyword);
+        // Shader settings only matter to a renderer, which is not here.
+        public void SetFloat(string name, float value) { }
+        public void SetInt(string name, int value) { }
+        public void EnableKeyword(string keyword) { }
+        public void DisableKeyword(string keyword) { }
     }
 
     // material and materials hand out this renderer's own copies of the shared materials.
@@ -140,14 +128,14 @@ namespace UnityEngine
 
         Material[] Own()
         {
-            if (!ownCopies) { sharedMaterials = sharedMaterials.Select(m => new Material(m)).ToArray(); ownCopies = true; }
+            if (!ownCopies) { sharedMaterials = sharedMaterials.Select(m => new Material { color = m.color, renderQueue = m.renderQueue }).ToArray(); ownCopies = true; }
             return sharedMaterials;
         }
         public Material material => Own()[0];
         public Material[] materials => (Material[])Own().Clone();
     }
 
-    public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
+    public enum ParticleSystemStopBehavior { StopEmittingAndClear }
 
     public class ParticleSystem : Component
     {
@@ -155,9 +143,9 @@ namespace UnityEngine
         public class MainModule { public float duration = 5f; public MinMaxCurve startLifetime = new MinMaxCurve(); }
 
         public MainModule main = new MainModule();
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop(bool withChildren = true, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting) => isPlaying = false;
+        // Nothing is drawn, so playing and stopping change nothing here.
+        public void Play() { }
+        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) { }
     }
 
     public class ParticleSystemRenderer : Renderer { }

@@ -253,7 +253,7 @@ namespace UnityEngine
             foreach (var rb in live.Select(g => g.GetComponent<Rigidbody>()).Where(rb => rb != null))
             {
                 if (rb.isKinematic) { rb.force = Vector3.zero; continue; }
-                rb.velocity += (rb.force / rb.mass + (rb.useGravity ? Physics.gravity : Vector3.zero)) * dt;
+                rb.velocity += (rb.force + (rb.useGravity ? Physics.gravity : Vector3.zero)) * dt;
                 rb.force = Vector3.zero;
                 rb.transform.position += rb.velocity * dt;
             }
@@ -364,11 +364,9 @@ namespace UnityEngine
     public static class Time
     {
         public static float time => (float)Engine.time;
-        public static float unscaledTime => (float)Engine.realtime;
-        public static float realtimeSinceStartup => (float)Engine.realtime;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        internal static float fixedDeltaTime { get; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }

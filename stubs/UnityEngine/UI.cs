@@ -22,8 +22,9 @@ namespace UnityEngine.UI
     // value always stays within minValue..maxValue.
     public class Slider : Behaviour
     {
-        float min, max = 1f, current;
-        public float minValue { get => min; set { min = value; this.value = current; } }
+        readonly float min = 0f;
+        float max = 1f, current;
+        public float minValue => min;
         public float maxValue { get => max; set { max = value; this.value = current; } }
         public float value { get => current; set => current = Mathf.Clamp(value, min, max); }
     }
@@ -47,12 +48,9 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
+    public struct Scene { }
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {
@@ -74,7 +72,7 @@ namespace UnityEngine.SceneManagement
             Engine.building = true;
             try { Engine.scenes[name](); } finally { Engine.building = false; }
             Engine.AwakeAll();
-            sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single);
+            sceneLoaded?.Invoke(new Scene(), LoadSceneMode.Single);
         }
 
         internal static void Clear() => sceneLoaded = null;
