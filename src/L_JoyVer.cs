@@ -48,6 +48,7 @@ public class L_JoyVer : MonoBehaviour
         }
         else if (Time.time >= lastSwingTime + cooldownTime &&accel.y > swingThreshold)
         {
+            lastSwingTime = Time.time;
             tatakiScript.RequestNormalSlam();
         }
     }

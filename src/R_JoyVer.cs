@@ -47,6 +47,7 @@ public class R_JoyVer : MonoBehaviour
         }
         else if (Time.time >= lastSwingTime + cooldownTime && accel.y > swingThreshold)
         {
+            lastSwingTime = Time.time;
             tatakiScript.RequestNormalSlam();
         }
     }

@@ -14,8 +14,10 @@ public class JoyconAttackTests : SceneTest
         var pads = Joycons(true, false);
         var player = Make("Player");
         var t = AttackTests.Slammer(player);
-        player.AddComponent<L_JoyVer>().tatakiScript = t;
-        player.AddComponent<R_JoyVer>().tatakiScript = t;
+        var l = player.AddComponent<L_JoyVer>();
+        var r = player.AddComponent<R_JoyVer>();
+        l.tatakiScript = r.tatakiScript = t;
+        l.cooldownTime = r.cooldownTime = 1f;
         Host.Step();
         pads[0].accel = new Vector3(0, 2, 0);
         Host.Step();
@@ -24,6 +26,9 @@ public class JoyconAttackTests : SceneTest
         Host.Step();
         Assert.True(Slamming(t));
         Assert.Equal(400f, gauge.GaugePoint);
+        // A swing held past the slam starts no second slam within the cooldown.
+        Host.Run(0.8f);
+        Assert.False(Slamming(t));
 
         pads[0].accel = Vector3.zero;
         Host.Run(1f);
@@ -41,6 +46,8 @@ public class JoyconAttackTests : SceneTest
         Host.Run(0.3f);
         Assert.Equal("tail", t.normalHitbox.tag);
         Assert.Equal(100f, gauge.GaugePoint);
+        Host.Run(0.5f);
+        Assert.False(Slamming(t));
     }
 
     [Fact]
