@@ -37,8 +37,6 @@ public class PlayerJump : MonoBehaviour
         {
             // 徐々にカメラの回転を初期状態に戻す
             mainCamera.transform.rotation = Quaternion.Lerp(mainCamera.transform.rotation, originalCameraRotation, Time.deltaTime * cameraResetSpeed);
-            // 1秒後にプレイヤー物理設定を初期状態に戻す
-            Invoke("ResetPlayer", 1f);
 
             // ほぼ戻ったら回転を確定して終了
             if (Quaternion.Angle(mainCamera.transform.rotation, originalCameraRotation) < 0.1f)
@@ -113,6 +111,8 @@ public class PlayerJump : MonoBehaviour
         if (mainCamera != null)
         {
             isResettingCamera = true;  // 徐々に元に戻る処理を開始
+            // 1秒後にプレイヤー物理設定を初期状態に戻す
+            Invoke("ResetPlayer", 1f);
         }
     }
 

@@ -234,5 +234,13 @@ public class PlayerTests : SceneTest
         Host.Run(5f);
         Assert.True(camera.transform.eulerAngles.x < 30f);
         Assert.False(player.GetComponent<Rigidbody>().isKinematic);
+
+        // Just after the camera is back, a new jump is pinned at 5 again.
+        Host.Run(4.5f);
+        Assert.Equal(0f, camera.transform.eulerAngles.x);
+        player.transform.position = Vector3.zero;
+        jump.Jump();
+        Host.Run(0.5f);
+        Assert.Equal(5f, player.transform.position.y, 3);
     }
 }
