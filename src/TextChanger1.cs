@@ -13,6 +13,7 @@ public class TextChanger1 : MonoBehaviour
     public AudioSource SE;
     public GameObject TalkingUI;
     public bool StartFlag;
+    private bool previousStartFlag;
     void Start()
     {
         // ボタンのクリックイベントにリスナーを追加
@@ -49,15 +50,18 @@ public class TextChanger1 : MonoBehaviour
          }
     }
       /// <summary>
-      /// Runs every frame, so while this is enabled it overrides any timeScale another script sets.
+      /// Holds time stopped every frame while StartFlag is set; restores it only on the frame
+      /// StartFlag turns off, so a freeze set elsewhere while idle is left alone.
       /// </summary>
       void Update(){
     if(StartFlag){
          TalkingUI.SetActive(true);
          Time.timeScale = 0f; // スローモーションを開始
      }
-    if(!StartFlag){
+    if(!StartFlag && previousStartFlag){
        TalkingUI.SetActive(false);
          Time.timeScale = 1f; // スローモーションを解除
-    }}
+    }
+    previousStartFlag = StartFlag;
+    }
 }

@@ -144,6 +144,10 @@ public class UiTests : SceneTest
         talk.canvases = Pages(3);
         talk.TalkingUI = Make("TalkingUI");
         Host.Step();
+        // Idle, it leaves a freeze set elsewhere alone.
+        Time.timeScale = 0f;
+        Host.Step();
+        Assert.Equal(0f, Time.timeScale);
         talk.StartFlag = true;
         Host.Step();
         Assert.True(talk.TalkingUI.activeSelf);
