@@ -56,7 +56,9 @@ public class enemyaction : MonoBehaviour
         }
 
         // Translate uses local space: 2 units up along the enemy's own up axis.
-        closeenemy.transform.Translate(0,2,0);
+        // No enemy in reach (or the last one gone) lifts nothing; fist skips it too.
+        if(closeenemy != null)
+            closeenemy.transform.Translate(0,2,0);
         Invoke("fist",1.0f);
         // The counter resets only after a pick, so the next punch comes ct seconds later.
         timecnr=0;

@@ -254,7 +254,13 @@ public class EnemyTests : SceneTest
         action.hitbox = fist;
         Set(action, "player", player);
         Set(action, "ct", 2f);
+        // Another one whose player has no enemy within 1000 picks none and does nothing.
+        var lone = Make("Lone").AddComponent<enemyaction>();
+        lone.hitbox = Make("LoneFist");
+        Set(lone, "player", Make("Away", new Vector3(0, 0, 5000)));
+        Set(lone, "ct", 2f);
         Host.Run(2.1f);
+        Assert.Empty(Host.Errors);
         Assert.Equal(2f, near.transform.position.y, 3);
         Assert.Equal(0f, far.transform.position.y, 3);
         Assert.True(near.isact);
