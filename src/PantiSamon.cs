@@ -71,8 +71,7 @@ public class PantiSamon : MonoBehaviour
     {
         if (objectToSpawn != null)
         {
-            // Only the most recent spawn is held, and it is destroyed after 2.75 s if still
-            // present.
+            // Each spawn is destroyed 2.75 s after it appears, if still present.
             spawnedObject = Instantiate(objectToSpawn, transform.position, transform.rotation);
             StartCoroutine(DestroyAfterTime(2.75f));
             StartCoroutine(CoolDown());
@@ -81,10 +80,12 @@ public class PantiSamon : MonoBehaviour
 
     IEnumerator DestroyAfterTime(float time)
     {
+        // このタイマーの生成物を覚えておく（後の生成で上書きされるため）
+        GameObject spawned = spawnedObject;
         yield return new WaitForSeconds(time);
-        if (spawnedObject != null)
+        if (spawned != null)
         {
-            Destroy(spawnedObject);
+            Destroy(spawned);
         }
     }
 

@@ -142,6 +142,13 @@ public class MoreAttackTests : SceneTest
         Assert.Equal(1, Count());
         Tap(KeyCode.C);
         Assert.Equal(1, Count());
+        var first = GameObject.FindGameObjectsWithTag("panti")[0];
+        Host.Run(2f);
+        Tap(KeyCode.C);
+        Host.Run(0.75f);
+        // The first one's timer removes the first one, not the newer one.
+        Assert.True(first == null);
+        Assert.Equal(1, Count());
         Host.Run(2.8f);
         Assert.Equal(0, Count());
 
