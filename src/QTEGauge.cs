@@ -56,9 +56,11 @@ public class QTEGauge : MonoBehaviour
         // Q・T・Eキー同時押し、または右ジョイコンの上ボタンでQTEを開始
         if (!qteActive)
         {
-            // The three keys must all be held in the same frame; the D-pad counts only on the
-            // frame it is pressed.
-            if ((Input.GetKey(KeyCode.Q) && Input.GetKey(KeyCode.T) && Input.GetKey(KeyCode.E)) || joyconRDpadUp)
+            // The three keys must all be held, and it starts on the frame the last of them is
+            // pressed, so keys still held after a QTE start no new one; the D-pad counts only on
+            // the frame it is pressed.
+            if ((Input.GetKey(KeyCode.Q) && Input.GetKey(KeyCode.T) && Input.GetKey(KeyCode.E) &&
+                 (Input.GetKeyDown(KeyCode.Q) || Input.GetKeyDown(KeyCode.T) || Input.GetKeyDown(KeyCode.E))) || joyconRDpadUp)
             {
                 StartQTE();
             }

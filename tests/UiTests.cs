@@ -280,7 +280,6 @@ public class UiTests : SceneTest
         Assert.False(qte.gaugeSlider.gameObject.activeSelf);
         Host.Keys(KeyCode.Q, KeyCode.T, KeyCode.E);
         Host.Step();
-        Host.Keys();
         Assert.Equal(0f, Time.timeScale);
         Assert.True(qte.gaugeSlider.gameObject.activeSelf && qte.Text_Shake.activeSelf);
 
@@ -298,8 +297,10 @@ public class UiTests : SceneTest
         Assert.Equal(1f, Time.timeScale);
         Assert.True(qte.Text_OK.activeSelf);
         Assert.False(qte.Text_Shake.activeSelf);
+        // The keys are still held: no new QTE starts.
         Host.Run(0.4f);
         Assert.False(qte.gaugeSlider.gameObject.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
