@@ -3,8 +3,9 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Persists across scene loads as a single instance. A duplicate created by reloading a scene
-/// destroys itself, so the sceneLoaded handler is registered only once.
+/// Persists across scene loads as a single instance. A duplicate created by loading a scene
+/// hands its slider to the instance and destroys itself, so the sceneLoaded handler is registered
+/// only once.
 /// </summary>
 public class VolumeManager : MonoBehaviour
 {
@@ -21,6 +22,7 @@ public class VolumeManager : MonoBehaviour
         }
         else
         {
+            instance.volumeSlider = volumeSlider;
             Destroy(gameObject);
         }
     }
@@ -67,9 +69,8 @@ public class VolumeManager : MonoBehaviour
 
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        // The previous slider went away with its scene, so bind to the first Slider found in the
-        // new one.
-        volumeSlider = FindObjectOfType<Slider>();
+        // The previous slider went away with its scene; the new scene's own VolumeManager handed
+        // over its slider in Awake (none if the scene has no volume slider).
         if (volumeSlider != null)
         {
             volumeSlider.value = AudioListener.volume;

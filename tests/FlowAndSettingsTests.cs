@@ -114,8 +114,10 @@ public class FlowAndSettingsTests : SceneTest
         VolumeManager duplicate = null;
         Host.Scene("Next", () =>
         {
+            Make("GaugeBar").AddComponent<Slider>();
             next = Make("NextSlider").AddComponent<Slider>();
             duplicate = Make("Volume").AddComponent<VolumeManager>();
+            duplicate.volumeSlider = next;
         });
         SceneManager.LoadScene("Next");
         Host.Step();
