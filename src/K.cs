@@ -12,6 +12,7 @@ public class K : MonoBehaviour
     public float Gyro = 5f; // ジャイロの回転速度のしきい値
 
     private System.Collections.Generic.List<Joycon> joycons;
+    private bool isScaling = false; // 拡大中かどうか
 
     void Start()
     {
@@ -51,11 +52,13 @@ public class K : MonoBehaviour
     }
 
     /// <summary>
-    /// Scales up from the current scale, so overlapping or repeated runs compound, e.g. 1 to 1.5 to
-    /// 2.25.
+    /// Scales up from the current scale, so repeated runs compound, e.g. 1 to 1.5 to 2.25. A run
+    /// requested while one is going is dropped, so a shake over several frames grows it once.
     /// </summary>
     private IEnumerator ScaleUp()
     {
+        if (isScaling) yield break;
+        isScaling = true;
         Vector3 originalScale = transform.localScale;
         Vector3 targetScale = originalScale * 1.5f; // 1.5倍に拡大
         float duration = 0.5f;                    // 拡大するまでの時間
@@ -71,6 +74,7 @@ public class K : MonoBehaviour
         }
 
         transform.localScale = targetScale;
+        isScaling = false;
     }
 
     private void ActivateJMove()

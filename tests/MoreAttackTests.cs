@@ -201,7 +201,7 @@ public class MoreAttackTests : SceneTest
         var k = Make("K").AddComponent<K>();
         Host.Step();
         pad.accel = new Vector3(6, 0, 0);
-        Host.Step();
+        Host.Frames(3);
         pad.accel = Vector3.zero;
         Host.Run(0.6f);
         Assert.Equal(Vector3.one * 1.5f, k.transform.localScale);
