@@ -51,13 +51,14 @@ public class boidsleader : MonoBehaviour
         count += 0.02f;
         if(count > 1)
         {
-            ladist = Vector3.Distance(enelead.transform.position, eneA.transform.position);
-            lbdist = Vector3.Distance(enelead.transform.position, eneB.transform.position);
-            lcdist = Vector3.Distance(enelead.transform.position, eneC.transform.position);
-            lddist = Vector3.Distance(enelead.transform.position, eneD.transform.position);
-            abdist = Vector3.Distance(eneA.transform.position, eneB.transform.position);
-            bcdist = Vector3.Distance(eneB.transform.position, eneC.transform.position);
-            cddist = Vector3.Distance(eneC.transform.position, eneD.transform.position);
+            // As in boidsconsc, a pair with a destroyed member counts as 1000 apart and never flags.
+            ladist = enelead != null && eneA != null ? Vector3.Distance(enelead.transform.position, eneA.transform.position) : 1000;
+            lbdist = enelead != null && eneB != null ? Vector3.Distance(enelead.transform.position, eneB.transform.position) : 1000;
+            lcdist = enelead != null && eneC != null ? Vector3.Distance(enelead.transform.position, eneC.transform.position) : 1000;
+            lddist = enelead != null && eneD != null ? Vector3.Distance(enelead.transform.position, eneD.transform.position) : 1000;
+            abdist = eneA != null && eneB != null ? Vector3.Distance(eneA.transform.position, eneB.transform.position) : 1000;
+            bcdist = eneB != null && eneC != null ? Vector3.Distance(eneB.transform.position, eneC.transform.position) : 1000;
+            cddist = eneC != null && eneD != null ? Vector3.Distance(eneC.transform.position, eneD.transform.position) : 1000;
 
             if (ladist < 3)
             {
