@@ -82,7 +82,8 @@ public class CameraController : MonoBehaviour
         yield return new WaitForSeconds(backTime);
 
         // ズームアウトして元の位置・FOVに戻す
-        yield return StartCoroutine(ResetCoroutine());
+        // Held in zoomCoroutine, so a new zoom or ResetCamera stops this reset too.
+        yield return zoomCoroutine = StartCoroutine(ResetCoroutine());
 
     }
 

@@ -28,6 +28,7 @@ public class ChainPunch : MonoBehaviour
     private bool canRightPunch = true;
     private bool canLeftPunch = true;
     public bool IsPunching { get; private set; } = false;
+    private int activePunches = 0; // 実行中のパンチ数
 
     void Start()
     {
@@ -65,8 +66,8 @@ public class ChainPunch : MonoBehaviour
         // Charges the gauge without checking it, relying on the caller's check of at least 50;
         // with Cost 100 the gauge can go negative.
         gaugeController.AddGaugePoint(-Cost);
-        // IsPunching is shared between sides, so if two punches overlap, the first one to end
-        // clears it.
+        // IsPunching is shared between sides; it clears only when the last running punch ends.
+        activePunches++;
         IsPunching = true;
         SetPunchBallAlpha(chain, 1f);
 
@@ -92,7 +93,7 @@ public class ChainPunch : MonoBehaviour
             hitBox.SetActive(false);
             hitBox.tag = "Untagged";
         }
-        IsPunching = false;
+        IsPunching = --activePunches > 0;
     }
 
 

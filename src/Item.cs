@@ -14,6 +14,8 @@ public class Item : MonoBehaviour
     public GameObject GreenTimer2;
     public GameObject TextTri;
     public GameObject TextWax;
+    private Coroutine greenRoutine;
+    private Coroutine redRoutine;
 
     // Start is called before the first frame update
     void Start()
@@ -47,9 +49,9 @@ public class Item : MonoBehaviour
             GreenTimer.SetActive(true); //GreenTimer•\Ž¦
             GreenTimer2.SetActive(true);    //GreenTimer2•\Ž¦
             TextTri.SetActive(true);    //TextTri•\Ž¦
-            // Each pickup starts its own coroutine. An earlier one still running will hide the set
-            // when it ends, even if a later pickup happened.
-            StartCoroutine(DeactivateGreenAuraAfterDelay(15));  //15•b‚ÉGreenAura‚ð”ñ•\Ž¦
+            // A later pickup stops the earlier countdown, so the set shows 15 s from the last one.
+            if (greenRoutine != null) StopCoroutine(greenRoutine);
+            greenRoutine = StartCoroutine(DeactivateGreenAuraAfterDelay(15));  //15•b‚ÉGreenAura‚ð”ñ•\Ž¦
     }
         if (other.gameObject.CompareTag("Wax"))
         {
@@ -59,7 +61,8 @@ public class Item : MonoBehaviour
             RedTimer.SetActive(true);   //RedTimer•\Ž¦
             RedTimer2.SetActive(true);  //RedTimer2•\Ž¦
             TextWax.SetActive(true);    //TextWax•\Ž¦
-            StartCoroutine(DeactivateRedAuraAfterDelay(15));    //15•b‚ÉRedAura‚ð”ñ•\Ž¦
+            if (redRoutine != null) StopCoroutine(redRoutine);
+            redRoutine = StartCoroutine(DeactivateRedAuraAfterDelay(15));    //15•b‚ÉRedAura‚ð”ñ•\Ž¦
         }
     }
     /// <summary>

@@ -30,7 +30,7 @@ public class JoyConCube : MonoBehaviour
 
     void Update()
     {
-        if (joycons.Count > 0)
+        if (joycons.Count > jc_ind)
         {
             Joycon j = joycons[jc_ind];
             if (j.GetButtonDown(Joycon.Button.DPAD_DOWN))

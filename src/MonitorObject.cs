@@ -37,9 +37,9 @@ public class MonitorObject : MonoBehaviour
             {
                 if (currentX - previousX <= -2)
                 {
-                    // Play restarts the clip on every frame the condition holds in the window.
+                    // The clip is started only if it isn't already playing, so it plays once.
                     flag = true; // ˆÚ“®”»’èƒtƒ‰ƒO‚ğtrue‚É
-                    A.Play();
+                    if (!A.isPlaying) A.Play();
                 }
             }
             else

@@ -39,6 +39,7 @@ public class ShockWave : MonoBehaviour
    public float Cost = 100f;
    
    public bool IsActive { get; private set; }
+   private int activeWaves = 0; // 発射中の衝撃波の数
    
    void Start()
    {
@@ -59,6 +60,7 @@ public class ShockWave : MonoBehaviour
 
     IEnumerator ShockwaveRoutine()
     {
+        activeWaves++;
         IsActive = true;
 
         // プレイヤーの向きで発射
@@ -78,10 +80,11 @@ public class ShockWave : MonoBehaviour
         }
 
         Destroy(shockwave, lifeTime);
-        // IsActive stays true for the whole lifetime of the wave, 2 s by default.
+        // IsActive stays true for the whole lifetime of the wave, 2 s by default, and of any wave
+        // fired after it.
         yield return new WaitForSeconds(lifeTime);
 
-        IsActive = false;
+        IsActive = --activeWaves > 0;
     }
 
    public void LaunchPowerUPShockwave()
@@ -98,6 +101,7 @@ public class ShockWave : MonoBehaviour
         // ゲージ消費
         gaugeController.AddGaugePoint(-Cost);
         
+        activeWaves++;
         IsActive = true;
         
         Vector3 shootDirection = transform.forward;
@@ -133,7 +137,8 @@ public class ShockWave : MonoBehaviour
         }
         Destroy(wave2, PowerUPlifeTime);
         
-        // This clears once the mini wave is spawned, while both waves may still be alive.
-        IsActive = false;
+        // This clears once the mini wave is spawned, while both waves may still be alive, unless
+        // another wave is still active.
+        IsActive = --activeWaves > 0;
     }
 }

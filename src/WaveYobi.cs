@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Key Q fires the shockwave. Shift with a gauge of at least 150 fires the powered-up one.
+/// Key Q fires the shockwave. LeftShift with a gauge of at least 150 fires the powered-up one.
 /// </summary>
 public class WaveYobi : MonoBehaviour
 {

@@ -144,7 +144,7 @@ public class enemys : MonoBehaviour
     }
 
     public void attack(){
-        // Each call schedules its own React. Any pending React re-enables the enemy when it fires.
+        // Each call schedules its own React; a stun cancels it and schedules its own.
         isact=false;
         Invoke ("React", delaytime);
     }
@@ -156,6 +156,7 @@ public class enemys : MonoBehaviour
 
     public void stun(){
         isact=false;
+        CancelInvoke ("React");
         Invoke ("React", stuntime);        
     }
 }

@@ -147,6 +147,8 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
+        public void CancelInvoke(string methodName) =>
+            Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method.Name == methodName);
     }
 
     public enum Space { World, Self }
