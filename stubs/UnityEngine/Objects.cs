@@ -149,6 +149,8 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
         public void CancelInvoke(string methodName) =>
             Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method.Name == methodName);
+        public bool IsInvoking(string methodName) =>
+            Engine.invokes.Exists(i => ReferenceEquals(i.owner, this) && i.method.Name == methodName);
     }
 
     public enum Space { World, Self }
