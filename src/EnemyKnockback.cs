@@ -45,8 +45,8 @@ public class EnemyKnockback : MonoBehaviour
 
     /// <summary>
     /// Ignored while a knockback or target 2's hold is in progress, so a tail trigger here and
-    /// PlayerAttack hitting the same enemy produce one knockback. Indices other than 2 or 3 use target 1 and
-    /// knockbackForce1.
+    /// PlayerAttack hitting the same enemy produce one knockback. Indices other than 2 or 3 use
+    /// target 1 and knockbackForce1.
     /// </summary>
     public void KnockbackToTarget(int targetIndex)
     {
