@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using U2 =UnityEngine.UI;
+using UnityEngine.UI;
 
 public class GM : MonoBehaviour
 {
@@ -10,12 +10,12 @@ public class GM : MonoBehaviour
 
     public GameObject Over;
     public GameObject Light;
-    U2.Slider HPbar;
+    Slider HPbar;
 
     // Start is called before the first frame update
     void Start()
     {
-        HPbar = GameObject.Find("HPbar").GetComponent<U2.Slider>();  
+        HPbar = GameObject.Find("HPbar").GetComponent<Slider>();  
         HPbar.maxValue = HP;
         // The bar starts full at HP.
         HPbar.value = HP;
