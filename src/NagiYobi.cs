@@ -24,9 +24,9 @@ public class NagiYobi : MonoBehaviour
 
     void Update()
     {
-        // R is true only when no punch or sweep is running, so at most one of these attacks is in
-        // progress.
-        bool R = !chainPunch.IsPunching && !RNagiharai.IsRotating && !LNagiharai.IsRotating;
+        // canAttack is true only when no punch or sweep is running, so at most one of these attacks
+        // is in progress.
+        bool canAttack = !chainPunch.IsPunching && !RNagiharai.IsRotating && !LNagiharai.IsRotating;
 
         // 強化攻撃（パンチ）
         if ((Input.GetKeyDown("c") && Input.GetKey(KeyCode.LeftShift)) ||
@@ -36,7 +36,7 @@ public class NagiYobi : MonoBehaviour
             if (gaugeController.GaugePoint >= 50)
             {
                 // A blocked enhanced press returns early and does not fall back to a sweep.
-                if (!R) return;
+                if (!canAttack) return;
                 chainPunch.TriggerRightPunch();
                 // Both punch sides play the Ata2_Left animation.
                 TriggerAnimation("Ata2_Left");
@@ -49,7 +49,7 @@ public class NagiYobi : MonoBehaviour
         {
             if (gaugeController.GaugePoint >= 50)
             {
-                if (!R) return;
+                if (!canAttack) return;
                 chainPunch.TriggerLeftPunch();
                 TriggerAnimation("Ata2_Left");
                 return;
@@ -59,7 +59,7 @@ public class NagiYobi : MonoBehaviour
         // 通常攻撃
         if (Input.GetKeyDown("v"))
         {
-            if (R)
+            if (canAttack)
             {
                 RNagiharai.StartRotation(NagiharaiController.SwingType.RightInner);
                 TriggerAnimation("Ata2_Right");
@@ -67,7 +67,7 @@ public class NagiYobi : MonoBehaviour
         }
         else if (Input.GetKeyDown("c"))
         {
-            if (R)
+            if (canAttack)
             {
                 RNagiharai.StartRotation(NagiharaiController.SwingType.RightOuter);
                 TriggerAnimation("Ata2_Right");
@@ -75,7 +75,7 @@ public class NagiYobi : MonoBehaviour
         }
         else if (Input.GetKeyDown("z"))
         {
-            if (R)
+            if (canAttack)
             {
                 LNagiharai.StartRotation(NagiharaiController.SwingType.LeftInner);
                 TriggerAnimation("Ata2_Left");
@@ -83,7 +83,7 @@ public class NagiYobi : MonoBehaviour
         }
         else if (Input.GetKeyDown("x"))
         {
-            if (R)
+            if (canAttack)
             {
                 LNagiharai.StartRotation(NagiharaiController.SwingType.LeftOuter);
                 TriggerAnimation("Ata2_Left");

@@ -29,12 +29,12 @@ public class RNAGIHARAI : MonoBehaviour
         // S and X share one cooldown measured from the last sweep start, so with coolDownTime 2
         // any press within 2 s of a sweep is ignored.
         if(Input.GetKeyDown(KeyCode.S)&&(currentTime-rotationStartTime>=coolDownTime)){
-            StartRotation1();
+            StartClockwiseRotation();
         }
 
         if(Input.GetKeyDown(KeyCode.X)&&(currentTime-rotationStartTime>=coolDownTime)){
             clockwise=false;
-            StartRotation2();
+            StartCounterclockwiseRotation();
         }
         
         if(isRotating)
@@ -67,7 +67,7 @@ public class RNAGIHARAI : MonoBehaviour
         
     }
 
-    private void StartRotation1(){
+    private void StartClockwiseRotation(){
         clockwise=true;
         isRotating=true;
         rotationStartTime=Time.time;
@@ -91,7 +91,7 @@ public class RNAGIHARAI : MonoBehaviour
         gameObject.tag="tail";
     }
 
-    private void StartRotation2(){
+    private void StartCounterclockwiseRotation(){
         clockwise=false;
         isRotating=true;
         rotationStartTime=Time.time;

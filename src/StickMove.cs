@@ -100,10 +100,10 @@ public class StickMove : MonoBehaviour
         }
 
         // **カメラの向き処理（スティック入力がなくても実行）**
-        Vector3 lookDireccion = transform.position - cameraob.transform.position;
+        Vector3 lookDirection = transform.position - cameraob.transform.position;
         // Fixing y at -1 tilts the camera slightly downward whatever the height difference.
-        lookDireccion.y = -1;
-        Quaternion targetRotation = Quaternion.LookRotation(lookDireccion, Vector3.up);
+        lookDirection.y = -1;
+        Quaternion targetRotation = Quaternion.LookRotation(lookDirection, Vector3.up);
         // A fixed factor of 0.3 per frame makes the camera settle faster at higher frame rates.
         cameraob.transform.rotation = Quaternion.Lerp(cameraob.transform.rotation, targetRotation, 0.3f);
 
@@ -186,13 +186,13 @@ public class StickMove : MonoBehaviour
             else
             {
                 float lookspeed = 0.1f;
-                Vector3 direction = new Vector3(cameraob.transform.position.x, transform.position.y, cameraob.transform.position.z);
+                Vector3 flatCameraPosition = new Vector3(cameraob.transform.position.x, transform.position.y, cameraob.transform.position.z);
                 // Looking from the camera's flattened position toward this object turns it to face
                 // away from the camera.
-                Quaternion targerrotation = Quaternion.LookRotation(transform.position - direction);
+                Quaternion targetRotation = Quaternion.LookRotation(transform.position - flatCameraPosition);
                 if (!invers)
                 {
-                    transform.rotation = Quaternion.Slerp(transform.rotation, targerrotation, lookspeed);
+                    transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, lookspeed);
                 }
             }
         }

@@ -69,8 +69,8 @@ public class TailHitBoxFollower : MonoBehaviour
 
         // The center's local yaw is used, so it only matches world heading when the center's
         // parent is unrotated.
-        float Syaw = center.localEulerAngles.y;
-        Quaternion baseRotation = Quaternion.Euler(0f, Syaw, 0f);
+        float centerYaw = center.localEulerAngles.y;
+        Quaternion baseRotation = Quaternion.Euler(0f, centerYaw, 0f);
         // The left side is turned 90° further.
         if (isLeftSide)
             baseRotation *= Quaternion.Euler(0f, 90f, 0f);

@@ -10,7 +10,7 @@ public class enemyaction : MonoBehaviour
     private GameObject closeenemy;
     public GameObject hitbox;
     [SerializeField]GameObject player;
-    private float timecnr;
+    private float timecount;
     [SerializeField]float ct;
     enemys ensc;
     
@@ -28,8 +28,8 @@ public class enemyaction : MonoBehaviour
     void FixedUpdate()
     {
         // Assumes a 0.02 s fixed step, so ct is in seconds.
-        timecnr+=0.02f;
-       if(timecnr>=ct){
+        timecount+=0.02f;
+       if(timecount>=ct){
             actfind();
         }
         
@@ -61,7 +61,7 @@ public class enemyaction : MonoBehaviour
             closeenemy.transform.Translate(0,2,0);
         Invoke("fist",1.0f);
         // The counter resets only after a pick, so the next punch comes ct seconds later.
-        timecnr=0;
+        timecount=0;
         Invoke("attackend",1.5f);
     }
 
