@@ -19,6 +19,6 @@ public class HPSystem : MonoBehaviour
     {
         // Example: current 25 with max 100 gives fill 0.25. With max 0 the division does not
         // throw, since current is a float.
-        image.GetComponent<Image>().fillAmount = (float)current / max;
+        image.GetComponent<Image>().fillAmount = current / max;
     }
 }

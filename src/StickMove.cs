@@ -122,28 +122,25 @@ public class StickMove : MonoBehaviour
 
         if (m_joyconR != null && m_joyconR.GetButton(Joycon.Button.DPAD_RIGHT))
         {
-            float check = 1;
             // Atan2(1, 0) is 90 degrees, so this turns smoothly toward 90 degrees right of
             // cameratarget's yaw.
-            _transformrotation = Mathf.Atan2(check, 0) * Mathf.Rad2Deg + cameratarget.transform.eulerAngles.y;
+            _transformrotation = Mathf.Atan2(1, 0) * Mathf.Rad2Deg + cameratarget.transform.eulerAngles.y;
             rotation = Mathf.SmoothDampAngle(transform.eulerAngles.y, _transformrotation, ref _rotationVelocity, rotatesmooth);
             transform.rotation = Quaternion.Euler(0, rotation, 0);
         }
 
         if (m_joyconR != null && m_joyconR.GetButton(Joycon.Button.DPAD_LEFT))
         {
-            float check = -1;
             // Atan2(-1, 0) is -90 degrees, giving a left turn relative to cameratarget.
-            _transformrotation = Mathf.Atan2(check, 0) * Mathf.Rad2Deg + cameratarget.transform.eulerAngles.y;
+            _transformrotation = Mathf.Atan2(-1, 0) * Mathf.Rad2Deg + cameratarget.transform.eulerAngles.y;
             rotation = Mathf.SmoothDampAngle(transform.eulerAngles.y, _transformrotation, ref _rotationVelocity, rotatesmooth);
             transform.rotation = Quaternion.Euler(0, rotation, 0);
         }
 
         if (m_joyconR != null && m_joyconR.GetButtonDown(Joycon.Button.DPAD_DOWN) && !invers)
         {
-            float check = -1;
             // Atan2(0, -1) is 180 degrees; the flip is instant, with no smoothing.
-            _transformrotation = Mathf.Atan2(0, check) * Mathf.Rad2Deg + cameratarget.transform.eulerAngles.y;
+            _transformrotation = Mathf.Atan2(0, -1) * Mathf.Rad2Deg + cameratarget.transform.eulerAngles.y;
             transform.rotation = Quaternion.Euler(0, _transformrotation, 0);
             invers = true;
         }
