@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityHost;
 using Xunit;
 
-// J8–J13: keyboard attacks, the gauge and the hit-once hitbox.
+// Keyboard attacks, the gauge and the hit-once hitbox.
 public class AttackTests : SceneTest
 {
     static GameObject HitboxOn(GameObject parent, string name, int damage)

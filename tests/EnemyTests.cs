@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityHost;
 using Xunit;
 
-// J23–J28: enemy HP, death count, chasing, punching, knockback and spawn position.
+// Enemy HP, death count, chasing, punching, knockback and spawn position.
 public class EnemyTests : SceneTest
 {
     [Fact]

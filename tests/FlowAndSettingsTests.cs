@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityHost;
 using Xunit;
 
-// J35–J39, J41–J43: game flow, settings and small scripts.
+// Game flow, settings and small scripts.
 public class FlowAndSettingsTests : SceneTest
 {
     static GameStart StartScreen()

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityHost;
 using Xunit;
 
-// J14–J16: Joy-Con slams, sweeps, punches and the two-handed cross, with the shared attack manager.
+// Joy-Con slams, sweeps, punches and the two-handed cross, with the shared attack manager.
 public class JoyconAttackTests : SceneTest
 {
     static bool Slamming(Tatakituke t) => Get<bool>(t, "isSlamming");

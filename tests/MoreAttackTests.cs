@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityHost;
 using Xunit;
 
-// J17–J22: old sweeps, finishers, panti, hit effect, special scale and swing monitor.
+// Old sweeps, finishers, panti, hit effect, special scale and swing monitor.
 public class MoreAttackTests : SceneTest
 {
     internal static void LandingPoints()

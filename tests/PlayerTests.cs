@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityHost;
 using Xunit;
 
-// J1–J7: player movement, light, gravity zone, camera, turn keys and jump.
+// Player movement, light, gravity zone, camera, turn keys and jump.
 public class PlayerTests : SceneTest
 {
     static PlayerMove Walker(string name = "Player")

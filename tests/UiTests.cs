@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityHost;
 using Xunit;
 
-// J29–J34, J40: tutorial, dialogue, combo, QTE, clock, old stage and motion scripts.
+// Tutorial, dialogue, combo, QTE, clock, old stage and motion scripts.
 public class UiTests : SceneTest
 {
     static PlayerMove Player(Vector3 position = default)
